@@ -47,8 +47,8 @@ namespace Dazzle.Logger
             {
                 foreach (String name in names)
                 {
-                    // Only the stored name is trimmed, so valuename must arrive without spaces; "
-                    // Level " matches "level".
+                    // Only the stored name is trimmed, so valuename must arrive without spaces;
+                    // " Level " matches "level".
                     if (name.Trim().Equals(valuename, StringComparison.OrdinalIgnoreCase))
                     {
                         return key.GetValue(name, defaultValue);
